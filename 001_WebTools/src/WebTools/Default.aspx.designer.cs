@@ -1,0 +1,6 @@
+namespace WebTools {
+    
+    
+    public partial class Default {
+    }
+}
