@@ -29,7 +29,7 @@ namespace PrileZo.com
             NoBotState state;
             if (!NoBot1.IsValid(out state)) Response.Redirect("http://www.webtools.example/");
 
-            isCustomAgent = AgentList.SelectedValue == "Custom";
+            isCustomAgent = AgentList.SelectedValue == "Custom...";
             AgentBox.CssClass = isCustomAgent ? "show" : "hide";
         }
 
