@@ -1,6 +1,8 @@
 #!/usr/bin/env bash
 # servers.sh start: builds, then starts the servers that the tests and examples use, each on 127.0.0.1:
-#   8080 the web site and 7777 the Welcome stand-in service (nginx in front of fastcgi-mono-server4 on 9000).
+#   8080 the web site and 7777 the Welcome stand-in service (nginx in front of fastcgi-mono-server4 on 9000),
+#   1433 the SQL Server stand-in (its SQLite files in run/sql) and 25 an SMTP server writing each mail it
+#   receives to the Maildir run/mail.
 # servers.sh stop: stops what start started. Logs and process ids are kept in run/.
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -19,7 +21,9 @@ start)
     --socket=tcp:127.0.0.1:9000 > run/fastcgi.log 2>&1 & echo $! > run/fastcgi.pid
   wait_port 9000
   nginx -p "$PWD/" -c host/nginx.conf
-  wait_port 8080; wait_port 7777
+  dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll run/sql > run/sqlserver.log 2>&1 & echo $! > run/sqlserver.pid
+  /usr/bin/aiosmtpd -n -l 127.0.0.1:25 -c aiosmtpd.handlers.Mailbox "$PWD/run/mail" > run/smtp.log 2>&1 & echo $! > run/smtp.pid
+  wait_port 8080; wait_port 7777; wait_port 1433; wait_port 25
   echo "servers started" ;;
 stop) stop ;;
 *) echo "usage: servers.sh start|stop" >&2; exit 2 ;;
