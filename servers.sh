@@ -8,7 +8,6 @@ set -euo pipefail
 cd "$(dirname "$0")"
 wait_port() { for _ in $(seq 100); do (echo > "/dev/tcp/127.0.0.1/$1") 2>/dev/null && return; sleep 0.2; done; echo "port $1 did not open" >&2; exit 1; }
 stop() {
-  [ -f run/nginx.pid ] && kill "$(cat run/nginx.pid)" 2>/dev/null || true
   for f in run/*.pid; do [ -f "$f" ] && kill "$(cat "$f")" 2>/dev/null; rm -f "$f"; done
   return 0
 }

@@ -66,7 +66,14 @@ public sealed class TdsWriter
             sizes[i] = values.Count == 0 || !values.All(value => value is long) ? 0
                 : values.All(value => (long)value! is >= int.MinValue and <= int.MaxValue) ? 4 : 8;
             Int(0).UShort(1); // user type; flags: nullable
-            _ = sizes[i] > 0 ? Byte(0x26).Byte(sizes[i]) : Byte(0xE7).UShort(0xFFFF).Bytes(Collation);
+            if (sizes[i] > 0)
+            {
+                Byte(0x26).Byte(sizes[i]); // INTN
+            }
+            else
+            {
+                Byte(0xE7).UShort(0xFFFF).Bytes(Collation); // NVARCHAR(MAX)
+            }
             BVarChar(names[i]);
         }
         foreach (var row in rows)
@@ -74,9 +81,17 @@ public sealed class TdsWriter
             Byte(0xD1);
             for (var i = 0; i < row.Length; i++)
             {
-                if (sizes[i] > 0)
+                if (sizes[i] == 4 && row[i] is long small)
                 {
-                    _ = row[i] is long value ? (sizes[i] == 4 ? Byte(4).Int((int)value) : Byte(8).Long(value)) : Byte(0);
+                    Byte(4).Int((int)small);
+                }
+                else if (sizes[i] == 8 && row[i] is long value)
+                {
+                    Byte(8).Long(value);
+                }
+                else if (sizes[i] > 0)
+                {
+                    Byte(0);
                 }
                 else if (row[i] is null)
                 {
@@ -87,7 +102,10 @@ public sealed class TdsWriter
                     // Partially length-prefixed: the total length, the data as one chunk, a zero-length chunk.
                     var bytes = Encoding.Unicode.GetBytes(Convert.ToString(row[i], CultureInfo.InvariantCulture)!);
                     Long(bytes.Length);
-                    _ = bytes.Length > 0 ? Int(bytes.Length).Bytes(bytes) : this;
+                    if (bytes.Length > 0)
+                    {
+                        Int(bytes.Length).Bytes(bytes);
+                    }
                     Int(0);
                 }
             }

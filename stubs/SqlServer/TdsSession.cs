@@ -48,7 +48,8 @@ public sealed class TdsSession(System.Net.Sockets.TcpClient client, string folde
                 Login(data, writer);
                 break;
             case SqlBatch:
-                Execute(Encoding.Unicode.GetString(data, SkipAllHeaders(data), data.Length - SkipAllHeaders(data)), [], writer, false);
+                var start = SkipAllHeaders(data);
+                Execute(Encoding.Unicode.GetString(data, start, data.Length - start), [], writer, false);
                 break;
             case Rpc:
                 ExecuteRpc(data, writer);
