@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xunit;
@@ -72,6 +74,8 @@ public class SiteTests
 
         Assert.Equal("aGVsbG8gd29ybGQ=", TextArea(await PostPageAsync(url, page, ("SourceBox", "hello world"), ("EncodeBtn", "Encode")), "ResultBox"));
         Assert.Equal("hello world", TextArea(await PostPageAsync(url, page, ("SourceBox", " aGVsbG8gd29ybGQ= "), ("DecodeBtn", "Decode")), "ResultBox"));
+        Assert.Equal("aMOpbGxv", TextArea(await PostPageAsync(url, page, ("SourceBox", "h\u00e9llo"), ("EncodeBtn", "Encode")), "ResultBox"));
+        Assert.Equal("h\u00e9llo", TextArea(await PostPageAsync(url, page, ("SourceBox", "aMOpbGxv"), ("DecodeBtn", "Decode")), "ResultBox"));
         Assert.Null(TextArea(await PostPageAsync(url, page, ("SourceBox", "  "), ("EncodeBtn", "Encode")), "ResultBox"));
         var error = await PostPageAsync(url, page, ("SourceBox", "not base64!"), ("DecodeBtn", "Decode"));
         Assert.Contains("Error occurred while decoding from Base64.", error);
@@ -121,6 +125,11 @@ public class SiteTests
         Assert.Contains("<td class='header_td1'>X-Custom</td><td class='header_td1'>42</td>", html);
         Assert.Contains("<strong>Status: 200 / OK</strong>", page);
         Assert.Contains("&lt;a href=\"../PrileZo/com/WebOptimizer.aspx\">", page);
+
+        // Another service of the server's own network is not requested.
+        page = await PostPageAsync(url, page, ("UrlBox", "127.0.0.1:7777/welcome.asmx"), ("VersionsList", "HTTP/1.1"), ("MethodList", "GET"), ("SubmitBtn", "Send"));
+        Assert.Contains("an address of the server&#39;s own network.", page);
+        Assert.DoesNotContain("Response Content", page);
     }
 
     [Fact]
@@ -139,14 +148,34 @@ public class SiteTests
         }
         var error = await PostPageAsync(url, page, ("ViewStateBox", "not a view state"), ("DecodeBtn", "Decode"));
         Assert.Equal("Error occurred while decoding the ViewState data.", TextArea(error, "ViewStateBox"));
+
+        // A string in the view state is shown as text: this one holds "<b>x</b>", written as Mono writes it.
+        Assert.Contains("<br><br>&lt;b&gt;x&lt;/b&gt; (System.String)<br>", await PostPageAsync(url, page, ("ViewStateBox", "/wEBCDxiPng8L2I+"), ("DecodeBtn", "Decode")));
+
+        // A page of another service of the server's own network is not requested.
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        _ = Task.Run(async () =>
+        {
+            using var client = await listener.AcceptTcpClientAsync();
+            await client.GetStream().ReadAsync(new byte[4096]);
+            await client.GetStream().WriteAsync(Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\n\r\n<input type=\"hidden\" name=\"__VIEWSTATE\" value=\"" + viewState + "\" />"));
+        });
+        var refused = await PostPageAsync(url, page, ("ViewStateBox", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/"), ("DecodeBtn", "Decode"));
+        listener.Stop();
+        Assert.StartsWith("Error occurred while retrieving the ViewState data", TextArea(refused, "ViewStateBox"));
     }
 
     [Theory]
     [InlineData("HTML", "<html>\n  <body>\n    <!-- note -->\n    <p class = \"a\">  Hello   world </p>\n  </body>\n</html>",
         "&lt;html>&lt;body>  &lt;p class=\"a\"> Hello world &lt;/p> &lt;/body> &lt;/html>")]
+    [InlineData("HTML", "<p style=\"color : red\" title=\"a - b\">x &amp; y</p>", "&lt;p style=\"color:red\" title=\"a - b\">x &amp;amp; y&lt;/p>")]
     [InlineData("CSS", "body {\n  color : red ;\n  margin: 0 ;\n}", "body{color:red;margin:0;}")]
+    [InlineData("CSS", "@media screen and ( max-width: 600px ) {\n  div .a, :not(.b) p { margin: 0 -1px; padding: 0 .5em }\n}",
+        "@media screen and (max-width:600px){div .a,:not(.b) p{margin:0 -1px;padding:0 .5em}}")]
     [InlineData("JavaScript", "// comment\nvar a = 1 ;\n/* block */\nfunction f ( x ) {\n  return x + \"  s  \" ;\n}",
         "var a=1;function f(x){return x+\"  s  \";}")]
+    [InlineData("JavaScript", "var f = function () {\n}\nf()\nvar a = b - -c + +d", "var f=function(){}\nf()\nvar a=b- -c+ +d")]
     public async Task Optimizer_OptimizesHtmlCssAndJavaScript(string type, string source, string optimized)
     {
         var url = Tools + "WebOptimizer.aspx";

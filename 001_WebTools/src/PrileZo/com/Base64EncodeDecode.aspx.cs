@@ -35,7 +35,7 @@ namespace PrileZo.com
             if (s.Length == 0) return;
 
             try {
-                byte[] StrBytes = System.Text.Encoding.ASCII.GetBytes(s);
+                byte[] StrBytes = System.Text.Encoding.UTF8.GetBytes(s);
                 ResultBox.Text = System.Convert.ToBase64String(StrBytes);
                 ResultBox.Visible = true;
             }
@@ -58,7 +58,7 @@ namespace PrileZo.com
 
             try {
                 byte[] StrBytes = System.Convert.FromBase64String(s);
-                ResultBox.Text = System.Text.Encoding.ASCII.GetString(StrBytes);
+                ResultBox.Text = System.Text.Encoding.UTF8.GetString(StrBytes);
                 ResultBox.Visible = true;
             }
             catch {

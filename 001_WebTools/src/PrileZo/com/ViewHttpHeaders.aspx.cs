@@ -52,25 +52,29 @@ namespace PrileZo.com
         {
             try {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+                LocalAddress.Refuse(request.RequestUri, Request);
 
                 // set request parameters
                 SetRequestParams(ref request);
 
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse()) {
+                    LocalAddress.Refuse(response.ResponseUri, Request);
 
-                Stream stream = response.GetResponseStream();
-                StreamReader streamReader = new StreamReader(stream);
-                string resp = streamReader.ReadToEnd();
+                    Stream stream = response.GetResponseStream();
+                    StreamReader streamReader = new StreamReader(stream);
+                    string resp = streamReader.ReadToEnd();
 
-                ShowHeaders(request, response);
+                    ShowHeaders(request, response);
 
-                streamReader.Close();
-                stream.Close();
-                response.Close();
+                    streamReader.Close();
+                    stream.Close();
+                    response.Close();
 
-                ProcessResponse(resp);
+                    ProcessResponse(resp);
+                }
             }
             catch (WebException ex) {
+                if (ex.Response != null) ex.Response.Close();
                 ResultLiteral.Text = "<span class='statuserr'>" + HttpUtility.HtmlEncode(ex.Message) + "</span>";
             }
             catch (Exception ex) {
@@ -93,7 +97,7 @@ namespace PrileZo.com
                 customHeaders = customHeaders.Replace("\r\n", "\n"); // windows-linux lines fix :|
                 string[] headers = customHeaders.Split(new char[] { '\n' });
                 foreach (string header in headers) {
-                    string[] kvp = header.Split(new char[] { ':' });
+                    string[] kvp = header.Split(new char[] { ':' }, 2);
                     if (kvp.Length == 2) {
                         string hKey = kvp[0].Trim();
                         string hValue = kvp[1].Trim();
@@ -208,7 +212,7 @@ namespace PrileZo.com
 
         private void ProcessResponse(string response)
         {
-            response = response.Replace("<", "&lt;");
+            response = response.Replace("&", "&amp;").Replace("<", "&lt;");
             ResultLiteral.Text = "<div class='nooverflow'><h2>Response Content</h2><pre class='brush: html; toolbar: false; wrap-lines: true;'>\r\n" + response + "\r\n</pre></div>";
         }
         #endregion

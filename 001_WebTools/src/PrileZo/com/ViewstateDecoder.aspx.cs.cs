@@ -4,6 +4,7 @@ using System.Collections;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -125,16 +126,19 @@ namespace PrileZo.com
             try
             {
                 WebRequest request = WebRequest.Create(url);
+                LocalAddress.Refuse(request.RequestUri, Request);
                 request.Credentials = CredentialCache.DefaultCredentials;
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                {
+                    LocalAddress.Refuse(response.ResponseUri, Request);
 
-
-                Stream dataStream = response.GetResponseStream();
-                StreamReader reader = new StreamReader(dataStream);
-                data = reader.ReadToEnd();
-                reader.Close();
-                dataStream.Close();
-                response.Close();
+                    Stream dataStream = response.GetResponseStream();
+                    StreamReader reader = new StreamReader(dataStream);
+                    data = reader.ReadToEnd();
+                    reader.Close();
+                    dataStream.Close();
+                    response.Close();
+                }
             }
             catch {
                 // ignored
@@ -183,7 +187,7 @@ namespace PrileZo.com
             else if (node.GetType().IsPrimitive || node is string)
             {
                 tw.Write(Indent(depth) + label);
-                tw.Write(node.ToString() + " (" + node.GetType().ToString() + ")");
+                tw.Write(HttpUtility.HtmlEncode(node.ToString()) + " (" + node.GetType().ToString() + ")");
             }
             else
             {

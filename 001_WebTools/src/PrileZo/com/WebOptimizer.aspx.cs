@@ -56,7 +56,7 @@ namespace PrileZo.com
         #region COMMON
         private void ProcessResult(string result)
         {
-            result = result.Replace("<", "&lt;");
+            result = result.Replace("&", "&amp;").Replace("<", "&lt;");
             ResultLiteral.Text = "<h2>Optimized Code</h2><pre class='brush: html; wrap-lines: true;'>\r\n" + result + "\r\n</pre>";
         }
         #endregion
@@ -103,7 +103,7 @@ namespace PrileZo.com
                     tmp = removeSpace(tmp, ">");        // remove space after >
                     tmp = removeSpace(tmp, "</");      // remove space after </
                     tmp = Regex.Replace(tmp, @"\s+", " "); // more than one space to one space
-                    tmp = Regex.Replace(tmp, @"(?<=style\s*="").*(?="")", mtch => optimizeCSS(mtch.Value), RegexOptions.IgnoreCase);  // in tag, may have style attribute.
+                    tmp = Regex.Replace(tmp, @"(?<=style\s*="")[^""]*(?="")", mtch => optimizeCSS(mtch.Value), RegexOptions.IgnoreCase);  // in tag, may have style attribute.
 
                     // if premark
                     if (Regex.Match(tmp, @"^<(pre|listing|textarea)", RegexOptions.IgnoreCase).Success) {
@@ -159,7 +159,7 @@ namespace PrileZo.com
         private string optimizeCSS(string css)
         {
             // special char. Maybe more...
-            string[] specialChar = new string[] {"{", "}", "<", "!", ">", "-", ";", ":"};
+            string[] specialChar = new string[] {"{", "}", "<", "!", ">", ";", ":"};
             string result = css;
             result = Regex.Replace(result, @"^\s+", "");  // trim left
             result = Regex.Replace(result, @"\s+$", "");  // trim right
@@ -169,14 +169,10 @@ namespace PrileZo.com
                 result = Regex.Replace(result, spec + @"\s+", spec);  // remove space after special char
             }
 
-            // special char connected like this: .(){}<!>-;,
-            // * add some special chars which are used in css, but must remove space before them
-            // not include special char which deal above
-            string[] specialCharConn = new string[] { ".", "(", ")" };
-            foreach (string spec in specialCharConn) {
-                result = Regex.Replace(result, @"\s+\" + spec, spec);   // remove space before special char
-                result = Regex.Replace(result, @"\" + spec + @"\s+", spec);  // remove space after special char
-            }
+            // special char connected like this: (), whose inner spaces are removed; a space before "(", after ")"
+            // or before "." (and (max-width:1px), :not(.a) .b, 0 .5em) separates words and stays
+            result = Regex.Replace(result, @"\(\s+", "(");   // remove space after (
+            result = Regex.Replace(result, @"\s+\)", ")");   // remove space before )
             return result;
         }
         #endregion
@@ -208,15 +204,16 @@ namespace PrileZo.com
             result = Regex.Replace(result, @"^\s+", "");  // trim left
             result = Regex.Replace(result, @"\s+$", "");  // trim right
 
-            // find space which is before special and after special except strings and remove them
+            // find space which is before special and after special except strings and remove them,
+            // but not next to a + or - sign (a - -b is no a--b)
             // remove space which is before special
             foreach (string spec in special) {
                 string sp = spec;
-                result = Regex.Replace(result, string.Format(@"({0})|\s+{1}", reqoute, sp),
+                result = Regex.Replace(result, string.Format(@"({0})|(?<![-+])\s+{1}", reqoute, sp),
                     m => m.Groups["requoted"].Success ? m.Value : sp);
 
-                result = Regex.Replace(result, string.Format(@"({0})|{1}\s+", reqoute, sp),
-                    m => m.Groups["requoted"].Success ? m.Value : sp);
+                result = Regex.Replace(result, string.Format(@"({0})|{1}\s+(?![-+])", reqoute, sp),
+                    m => m.Groups["requoted"].Success ? m.Value : LineBreakAfter(sp, m.Value));
             }
 
             // special mark needs escape
@@ -225,15 +222,21 @@ namespace PrileZo.com
             foreach (string spec in specArr) {
                 string sp = spec;
                 result = Regex.Replace(result, 
-                    string.Format(@"({0})|\{1}\s+", reqoute, sp),
-                    m => m.Groups["requoted"].Success ? m.Value : sp);
+                    string.Format(@"({0})|\{1}\s+(?![-+])", reqoute, sp),
+                    m => m.Groups["requoted"].Success ? m.Value : LineBreakAfter(sp, m.Value));
 
                 result = Regex.Replace(result,
-                    string.Format(@"({0})|\s+\{1}", reqoute, sp),
+                    string.Format(@"({0})|(?<![-+])\s+\{1}", reqoute, sp),
                     m => m.Groups["requoted"].Success ? m.Value : sp);
             }
 
             return result;
+        }
+
+        // a line break after a closing bracket may end a statement (f()\nvar a), so one stays
+        private string LineBreakAfter(string spec, string space)
+        {
+            return "})]".Contains(spec) && space.Contains("\n") ? spec + "\n" : spec;
         }
 
         private string removeSpace(string sOutput, string spec)
