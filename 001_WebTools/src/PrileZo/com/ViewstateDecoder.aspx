@@ -1,4 +1,4 @@
-<%@ Page Title="ViewState Decoder" Language="C#" MasterPageFile="~/WebTools/Site.Master" AutoEventWireup="true" CodeBehind="ViewstateDecoder.aspx.cs.cs" Inherits="PrileZo.com.ViewstateDecoder" %>
+<%@ Page Title="ViewState Decoder" Language="C#" MasterPageFile="~/WebTools/Site.Master" AutoEventWireup="true" CodeBehind="ViewstateDecoder.aspx.cs" Inherits="PrileZo.com.ViewstateDecoder" %>
 <asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
     <ajaxToolkit:ToolkitScriptManager ID="ToolkitScriptManager1" runat="server" />
     <ajaxToolkit:NoBot ID="NoBot1" runat="server" />
