@@ -51,7 +51,7 @@ namespace PrileZo.com
                 string val = Request.Headers.Get(i);
 
                 sb.Append("<tr>");
-                bool even = (i % 2 == 0) ? true : false;
+                bool even = i % 2 == 0;
 
                 sb.Append(even ? "<th class='header_td1'>" : "<th class='header_td2'>");
                 sb.Append(HttpUtility.HtmlEncode(key));

@@ -119,7 +119,7 @@ namespace PrileZo.com
             if (ctype.Length > 0 && cdata.Length > 0) {
                 request.ContentType = ctype;
 
-                request.ContentLength = (long)cdata.Length;
+                request.ContentLength = cdata.Length;
                 Stream reqst = request.GetRequestStream();
                 byte[] databytes = System.Text.Encoding.ASCII.GetBytes(cdata);
                 reqst.Write(databytes, 0, databytes.Length);
@@ -193,7 +193,7 @@ namespace PrileZo.com
                 string val = headers.Get(i);
 
                 sb.Append("<tr>");
-                bool even = (i % 2 == 0) ? true : false;
+                bool even = i % 2 == 0;
 
                 sb.Append(even ? "<td class='header_td1'>" : "<td class='header_td2'>");
                 sb.Append(HttpUtility.HtmlEncode(key));

@@ -208,26 +208,24 @@ namespace PrileZo.com
             // but not next to a + or - sign (a - -b is no a--b)
             // remove space which is before special
             foreach (string spec in special) {
-                string sp = spec;
-                result = Regex.Replace(result, string.Format(@"({0})|(?<![-+])\s+{1}", reqoute, sp),
-                    m => m.Groups["requoted"].Success ? m.Value : sp);
+                result = Regex.Replace(result, string.Format(@"({0})|(?<![-+])\s+{1}", reqoute, spec),
+                    m => m.Groups["requoted"].Success ? m.Value : spec);
 
-                result = Regex.Replace(result, string.Format(@"({0})|{1}\s+(?![-+])", reqoute, sp),
-                    m => m.Groups["requoted"].Success ? m.Value : LineBreakAfter(sp, m.Value));
+                result = Regex.Replace(result, string.Format(@"({0})|{1}\s+(?![-+])", reqoute, spec),
+                    m => m.Groups["requoted"].Success ? m.Value : LineBreakAfter(spec, m.Value));
             }
 
             // special mark needs escape
             string[] specArr = new string[] { ".", "(", ")", "[", "]", "?", "|", @"\", "+" };
 
             foreach (string spec in specArr) {
-                string sp = spec;
                 result = Regex.Replace(result, 
-                    string.Format(@"({0})|\{1}\s+(?![-+])", reqoute, sp),
-                    m => m.Groups["requoted"].Success ? m.Value : LineBreakAfter(sp, m.Value));
+                    string.Format(@"({0})|\{1}\s+(?![-+])", reqoute, spec),
+                    m => m.Groups["requoted"].Success ? m.Value : LineBreakAfter(spec, m.Value));
 
                 result = Regex.Replace(result,
-                    string.Format(@"({0})|(?<![-+])\s+\{1}", reqoute, sp),
-                    m => m.Groups["requoted"].Success ? m.Value : sp);
+                    string.Format(@"({0})|(?<![-+])\s+\{1}", reqoute, spec),
+                    m => m.Groups["requoted"].Success ? m.Value : spec);
             }
 
             return result;
