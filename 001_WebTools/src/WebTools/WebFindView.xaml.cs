@@ -54,29 +54,29 @@ public partial class WebFindView : UserControl
             // Groups consecutive results by host only: if hosts alternate A, B, A, a second A node
             // is created. A URL that fails to parse is used as its own group name.
             TreeViewItem? rootItem = null;
-            string? rootUrl = null;
+            string? rootHost = null;
             for (var i = 0; i < _urls.Count; i++)
             {
-                string url;
+                string host;
                 try
                 {
-                    url = new Uri(_urls[i]).Host;
+                    host = new Uri(_urls[i]).Host;
                 }
                 catch (Exception)
                 {
-                    url = _urls[i];
+                    host = _urls[i];
                 }
-                if (url != rootUrl)
+                if (host != rootHost)
                 {
-                    rootUrl = url;
+                    rootHost = host;
                     // The group node carries the index of its first result, so selecting it shows
                     // that result's details.
-                    rootItem = new TreeViewItem { Header = url, Tag = i, IsExpanded = true };
+                    rootItem = new TreeViewItem { Header = host, Tag = i, IsExpanded = true };
                     ResultsTreeView.Items.Add(rootItem);
                 }
                 var childItem = new TreeViewItem { Header = _urls[i], Tag = i };
                 // Never null here, because the first iteration always differs from the null
-                // rootUrl and creates a group.
+                // rootHost and creates a group.
                 rootItem!.Items.Add(childItem);
             }
         }
