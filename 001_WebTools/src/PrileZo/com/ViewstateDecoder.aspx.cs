@@ -78,37 +78,37 @@ namespace PrileZo.com
                     int startPos = data.IndexOf("__VIEWSTATE");
                     if (startPos != -1)
                     {
-                        int startLinkInd = startPos;
-                        int endLinkInd = startPos;
+                        int startTagInd = startPos;
+                        int endTagInd = startPos;
 
-                        // find the beginning of the link element
-                        while (startLinkInd-- >= 0)
-                            if (data[startLinkInd] == '<')
+                        // find the beginning of the tag
+                        while (startTagInd-- >= 0)
+                            if (data[startTagInd] == '<')
                                 break;
 
-                        // find the end of the link element
-                        while (endLinkInd++ <= data.Length)
-                            if (data[endLinkInd] == '>')
+                        // find the end of the tag
+                        while (endTagInd++ <= data.Length)
+                            if (data[endTagInd] == '>')
                                 break;
 
-                        // extract the link element                        
-                        string tmp = data.Substring(startLinkInd, endLinkInd - startLinkInd);
+                        // extract the tag                        
+                        string tag = data.Substring(startTagInd, endTagInd - startTagInd);
 
-                        // parse the attributes and values of the link element  
-                        int valueAttrInd = tmp.IndexOf("value");
+                        // parse the attributes and values of the tag  
+                        int valueAttrInd = tag.IndexOf("value");
                         if (valueAttrInd != -1)
                         {
-                            startLinkInd = valueAttrInd + 5;
+                            startTagInd = valueAttrInd + 5;
 
-                            while (tmp[startLinkInd] == ' ' || tmp[startLinkInd] == '=' || tmp[startLinkInd] == '"' || tmp[startLinkInd] == '\'')
-                                startLinkInd++;
+                            while (tag[startTagInd] == ' ' || tag[startTagInd] == '=' || tag[startTagInd] == '"' || tag[startTagInd] == '\'')
+                                startTagInd++;
                             
-                            endLinkInd = startLinkInd;
-                            for (; endLinkInd < tmp.Length; endLinkInd++)
-                                if (tmp[endLinkInd] == '"' || tmp[endLinkInd] == '\'')
+                            endTagInd = startTagInd;
+                            for (; endTagInd < tag.Length; endTagInd++)
+                                if (tag[endTagInd] == '"' || tag[endTagInd] == '\'')
                                     break;
 
-                            viewstate = tmp.Substring(startLinkInd, endLinkInd - startLinkInd);
+                            viewstate = tag.Substring(startTagInd, endTagInd - startTagInd);
                             success = true;
                         }
                     }
