@@ -48,7 +48,7 @@ public partial class MainWindow : Window
         // The update check waits for Loaded so any dialog it shows has a visible owner window; the
         // callback saves the new check date.
         Loaded += (_, _) => UpdateCheck.CheckAtStartupAsync(
-            this, "Web Tools", CurrentVersion, settings.LastUpdateCheck,
+            this, App.Title, CurrentVersion, settings.LastUpdateCheck,
             date => { settings.LastUpdateCheck = date; settings.Save(); });
     }
 
@@ -77,7 +77,7 @@ public partial class MainWindow : Window
 
     private void AboutButton_Click(object sender, RoutedEventArgs e)
     {
-        var aboutWindow = new AboutWindow("Web Tools", CurrentVersion, 2003) { Owner = this };
+        var aboutWindow = new AboutWindow(App.Title, CurrentVersion, 2003) { Owner = this };
         aboutWindow.ShowDialog();
     }
 
