@@ -56,7 +56,7 @@ namespace PrileZo.com
                     object values = los.Deserialize(viewState);
                     ParseViewStateGraph(values, 0, string.Empty);
 
-                    double viewStateSize = (1.0 * viewState.Length) / 1024.0;
+                    double viewStateSize = viewState.Length / 1024.0;
                     ResultLiteral.Text = "<strong>ViewState Size: " + viewStateSize.ToString("N1") + " kb</strong><br><br>" + tw.ToString() + "<br>";
                     ResultLiteral.Visible = true;
                 }
